@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class GameOverOP : MonoBehaviour
+{
+    private Transition transition;
+    private bool ABXYbutton_bool = true;
+
+    void Start()
+    {       
+        transition = GameObject.FindGameObjectWithTag("Transition").GetComponent<Transition>();
+    }
+
+    private void GOTO_Scene(string name)
+    {
+        transition.transition(name);
+    }
+
+    private bool ABXY_Button(bool canAcceptInput)
+    {
+        bool aButton_Push = Input.GetKey("joystick button 1");
+
+        if(canAcceptInput)
+        {
+            if(aButton_Push == true)
+            {
+                GOTO_Scene("TitleScene");
+            }
+        }
+        return aButton_Push ? false : true;
+    }
+
+    void Update()
+    {
+        ABXYbutton_bool = ABXY_Button(ABXYbutton_bool);
+    }
+}

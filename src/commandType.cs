@@ -1,0 +1,4 @@
+public enum commandType
+{
+    A, B, X, Y, Down, Right, Left, Up
+}
