@@ -26,6 +26,7 @@ public static class Program
         Scenes.KeptObjects();
         SceneManager.LoadScene(scene);
         Engine.Frame();
+        Engine.Frame();
     }
 
     public static void Step(string line)
