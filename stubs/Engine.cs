@@ -12,7 +12,7 @@ namespace UnityEngine
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         public static readonly Dictionary<string, System.Action> scenes = new Dictionary<string, System.Action>();
         public static readonly List<string> output = new List<string>();
-        public static string sceneName = "";
+        internal static string sceneName = "";
         public static bool quit;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly HashSet<GameObject> destroying = new HashSet<GameObject>();

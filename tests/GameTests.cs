@@ -206,6 +206,7 @@ public class GameTests
         var enemy = Enemies().Single();
         var player = GameObject.FindGameObjectWithTag("Player").transform.position;
         var spawn = enemy.transform.position;
+        Assert.True(spawn.x % 1920 == 0 || spawn.y % 1080 == 0);
         Step("1");
         Assert.InRange(Vector3.Distance(spawn, player) - Vector3.Distance(enemy.transform.position, player), 49, 51);
         Assert.Equal(enemy.transform.position.x > player.x ? 1 : -1, enemy.transform.GetChild(1).localScale.x);
