@@ -72,12 +72,12 @@ namespace UnityEngine
         {
             frame++;
             Time.time += Time.deltaTime;
-            foreach (var script in Scripts().Where(s => !s.started))
+            var scripts = Scripts();
+            foreach (var script in scripts.Where(s => !s.started))
             {
                 script.started = true;
                 Call(script, "Start");
             }
-            var scripts = Scripts().Where(s => s.started).ToList();
             Each(scripts, "FixedUpdate");
             foreach (var body in Live().SelectMany(o => o.components).OfType<Rigidbody>().ToList()) body.transform.position += body.velocity * Time.deltaTime;
             Each(scripts, "Update");
