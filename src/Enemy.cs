@@ -13,6 +13,7 @@ public class Enemy : MonoBehaviour
     private CharacterManager characterManager;
     private Vector3 charaImageOriginalScale = new Vector3();
     private bool isWithRightSide = true;
+    private bool isBouncing = false;
     [SerializeField] private GameObject[] commandIcon = new GameObject[8];
     [SerializeField] private List<CommandSet> myCommands = new List<CommandSet>();
     [SerializeField] private List<GameObject> commandIconList = new List<GameObject>();
@@ -96,9 +97,10 @@ public class Enemy : MonoBehaviour
         Vector3 distance = (player.transform.position - this.transform.position).normalized;
         Rig.velocity = speed * distance;
         
-        if (Vector3.Distance(player.transform.position, this.transform.position) <= 50f) {
+        if (!isBouncing && Vector3.Distance(player.transform.position, this.transform.position) <= 50f) {
+            isBouncing = true;
             attack();
-            this.transform.DOMove(respawnPoint, 1).SetEase(Ease.OutBounce);
+            this.transform.DOMove(respawnPoint, 1).SetEase(Ease.OutBounce).OnComplete(() => isBouncing = false);
         }
     }
     private void Update()

@@ -41,6 +41,7 @@ public class Player_Life : MonoBehaviour
             Life = Life - Damage;
         }
         float ValueTo = (float)Life / (float)MaxLife;
+        HPGaugeTween?.Kill();
         this.HPGauge.fillAmount = ValueTo;
         this.GreenGauge.fillAmount = ValueTo;
         RedGaugeTween = DOTween.To(()=> ValueFrom, (float x) => RedGauge.fillAmount = x, ValueTo, time);
@@ -61,6 +62,7 @@ public class Player_Life : MonoBehaviour
             Life = Life + Heel;
         }
         float ValueTo = (float)Life / (float)MaxLife;
+        RedGaugeTween?.Kill();
         this.GreenGauge.fillAmount = ValueTo;
         this.RedGauge.fillAmount = ValueTo;
         HPGaugeTween = DOTween.To(() => ValueFrom, (float x) => HPGauge.fillAmount = x, ValueTo, time);

@@ -38,6 +38,8 @@ namespace DG.Tweening
             return this;
         }
 
+        public void Kill() => active.Remove(this);
+
         internal static void Step(float deltaTime)
         {
             foreach (var tween in active.ToArray())

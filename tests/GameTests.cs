@@ -300,6 +300,14 @@ public class GameTests
         Step("1");
         Assert.Equal(1, Get<Image>("HPGauge").fillAmount);
         Assert.Equal(new[] { "SE plays se1 once at volume 0.8", "SE plays se2 once at volume 0.8" }, Engine.output.Where(l => l.StartsWith("SE")));
+        character.getDamage(20);
+        character.getHeal(10);
+        Step("1");
+        Assert.Equal(0.9f, Get<Image>("RedGauge").fillAmount);
+        character.getHeal(10);
+        character.getDamage(30);
+        Step("1");
+        Assert.Equal(0.7f, Get<Image>("HPGauge").fillAmount);
         character.getDamage(150);
         Assert.Equal(0, life.Life);
         Step("2.1");
