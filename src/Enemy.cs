@@ -46,9 +46,9 @@ public class Enemy : MonoBehaviour
             Destroy(item);
         }
         commandIconList = new List<GameObject>();
-        float c = command.Count % 2 == 0 ? 24 : 0;
+        float evenCountOffset = command.Count % 2 == 0 ? 24 : 0;
         for(int i = 0; i < command.Count; i++) {
-            Vector3 pos = new Vector3(commandIconParent.position.x + 48 * (i - command.Count / 2) + c, commandIconParent.position.y, commandIconParent.position.z);
+            Vector3 pos = new Vector3(commandIconParent.position.x + 48 * (i - command.Count / 2) + evenCountOffset, commandIconParent.position.y, commandIconParent.position.z);
             GameObject gen = Instantiate(commandIcon[(int)command[i]], pos, Quaternion.identity, commandIconParent);
             gen.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
             commandIconList.Add(gen);
@@ -70,8 +70,8 @@ public class Enemy : MonoBehaviour
             Debug.Log("コマンドがマッチしました。");
 
             //自分のコマンドから余分なコマンドを消去する　{}
-            List<commandType> r = myCommands[0].command.GetRange(activateCommand.Count, myCommands[0].command.Count - activateCommand.Count);
-            myCommands[0].setCommand(r);
+            List<commandType> remainingCommand = myCommands[0].command.GetRange(activateCommand.Count, myCommands[0].command.Count - activateCommand.Count);
+            myCommands[0].setCommand(remainingCommand);
             this.transform.DOMove(respawnPoint, 1).SetEase(Ease.OutBounce);
 
             if (myCommands[0].command.Count == 0) {      //コマンドが無くなった場合

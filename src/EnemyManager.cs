@@ -15,7 +15,7 @@ public class EnemyManager : MonoBehaviour
     [SerializeField] private List<Phase> phase = new List<Phase>();
     [SerializeField] private TextMeshProUGUI label;
     private float time = 0;
-    private bool p = true;
+    private bool isCheckingEnemies = true;
 
     private void Start()
     {
@@ -71,15 +71,15 @@ public class EnemyManager : MonoBehaviour
         label.text = text;
         Color c = label.color;
         label.color = new Color(c.r, c.g, c.b, 0);
-        bool tmp = false;
-        DOTween.ToAlpha(()=> label.color, color => label.color = color, 1, 2).OnComplete(() => tmp = true);
-        while(!tmp) {
+        bool fadedIn = false;
+        DOTween.ToAlpha(()=> label.color, color => label.color = color, 1, 2).OnComplete(() => fadedIn = true);
+        while(!fadedIn) {
             yield return null;
         }
         yield return new WaitForSeconds(2f);
-        bool tmp2 = false;
-        DOTween.ToAlpha(() => label.color, color => label.color = color, 0, 2).OnComplete(() => tmp2 = true);
-        while (!tmp2) {
+        bool fadedOut = false;
+        DOTween.ToAlpha(() => label.color, color => label.color = color, 0, 2).OnComplete(() => fadedOut = true);
+        while (!fadedOut) {
             yield return null;
         }
         yield return new WaitForSeconds(2f);
@@ -89,12 +89,12 @@ public class EnemyManager : MonoBehaviour
     private void Update()
     {
         time += Time.deltaTime;
-        if (time >= interval && p) {
+        if (time >= interval && isCheckingEnemies) {
             Debug.Log("Enemyの数を確認します。");
             time = 0;
             GameObject[] list = GameObject.FindGameObjectsWithTag("Enemy");
             if(phase.Count == 0 && list.Length == 0) {
-                p = false;
+                isCheckingEnemies = false;
                 Debug.Log("ステージクリア！");
                 StartCoroutine(goToScene());
                 StartCoroutine(changeLabel("STAGE CLEAR"));
@@ -120,7 +120,7 @@ public class EnemyManager : MonoBehaviour
     IEnumerator goToScene()
     {
         string next = string.Empty;
-        Transition t = GameObject.FindGameObjectWithTag("Transition").GetComponent<Transition>();
+        Transition transition = GameObject.FindGameObjectWithTag("Transition").GetComponent<Transition>();
         switch (SceneManager.GetActiveScene().name) {
             case "PlayScene_A": { next = "PlayScene_B"; break; }
             case "PlayScene_B": { next = "PlayScene_C"; break; }
@@ -128,6 +128,6 @@ public class EnemyManager : MonoBehaviour
             default: { next = "TitleScene"; break; }
             }
         yield return new WaitForSeconds(3f);
-        t.transition(next);
+        transition.transition(next);
     }
 }

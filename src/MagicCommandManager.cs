@@ -247,15 +247,15 @@ public class MagicCommandManager : MonoBehaviour
     {
         enemies = new List<GameObject>();
         enemies.AddRange(GameObject.FindGameObjectsWithTag("Enemy"));
-        bool[] t = new bool[enemies.Count];
-        for(int i = 0; i < t.Length; i++) {
-            t[i] = false;
+        bool[] isMatched = new bool[enemies.Count];
+        for(int i = 0; i < isMatched.Length; i++) {
+            isMatched[i] = false;
         }
         for(int i = 0; i < enemies.Count; i++) {
-            Enemy em = enemies[i].GetComponent<Enemy>();
-            t[i] =  em.checkCommand(command);
+            Enemy enemy = enemies[i].GetComponent<Enemy>();
+            isMatched[i] =  enemy.checkCommand(command);
         }
-        if (t.Any(v => v) == true) {
+        if (isMatched.Any(v => v) == true) {
             Debug.Log("コマンドが少なくとも1つはマッチしました。");
         }
         else {

@@ -7,9 +7,9 @@ public class MagicEffect : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        StartCoroutine(ie());
+        StartCoroutine(destroyAfterOneSecond());
     }
-    IEnumerator ie()
+    IEnumerator destroyAfterOneSecond()
     {
         yield return new WaitForSeconds(1);
         Destroy(this.gameObject);
