@@ -19,8 +19,7 @@ public class EnemyManager : MonoBehaviour
 
     private void Start()
     {
-        var l = this.label;
-        l.text = "";
+        label.text = "";
         label.gameObject.SetActive(false);
         string index = string.Empty;
         switch (SceneManager.GetActiveScene().name) {
@@ -47,7 +46,7 @@ public class EnemyManager : MonoBehaviour
             case 3: { width = 0; height = Random.Range(0, Screen.height); break; }
         }
         Vector3 inst = new Vector3(width, height, 0);
-        GameObject obj = Instantiate(gameObject, inst, Quaternion.identity, canvas.transform);
+        Instantiate(gameObject, inst, Quaternion.identity, canvas.transform);
     }
     private void generateMonster()
     {

@@ -73,7 +73,7 @@ public class MagicCommandManager : MonoBehaviour
         float x = Random.Range(-100, 100);
         float y = Random.Range(-100, 100);
         Vector3 pos = new Vector3(Screen.width / 2 + x, Screen.height / 2 + y, 0);
-        GameObject obj = Instantiate(MagicEffect[index], pos, Quaternion.identity, canvas);
+        Instantiate(MagicEffect[index], pos, Quaternion.identity, canvas);
     }
 
     private bool D_Pad(bool canAcceptInput)

@@ -30,7 +30,7 @@ public class Player_Life : MonoBehaviour
         if(Audio != null) {
             Audio.SE_Play(1);
         }
-        float ValueFrom = (float)Life / (float)MaxLife;
+        float ValueFrom = (float)Life / MaxLife;
         if (Life - Damage <= 0)
         {
             Life = 0;
@@ -40,7 +40,7 @@ public class Player_Life : MonoBehaviour
         {
             Life = Life - Damage;
         }
-        float ValueTo = (float)Life / (float)MaxLife;
+        float ValueTo = (float)Life / MaxLife;
         HPGaugeTween?.Kill();
         this.HPGauge.fillAmount = ValueTo;
         this.GreenGauge.fillAmount = ValueTo;
@@ -52,7 +52,7 @@ public class Player_Life : MonoBehaviour
         if (Audio != null) {
             Audio.SE_Play(2);
         }
-        float ValueFrom = (float)Life / (float)MaxLife;
+        float ValueFrom = (float)Life / MaxLife;
         if (Life + Heel > MaxLife)
         {
             Life = MaxLife;
@@ -61,7 +61,7 @@ public class Player_Life : MonoBehaviour
         {
             Life = Life + Heel;
         }
-        float ValueTo = (float)Life / (float)MaxLife;
+        float ValueTo = (float)Life / MaxLife;
         RedGaugeTween?.Kill();
         this.GreenGauge.fillAmount = ValueTo;
         this.RedGauge.fillAmount = ValueTo;
